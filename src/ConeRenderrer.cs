@@ -43,9 +43,8 @@ public class ConeRenderrer : MonoBehaviour
 		List<int> tris = new List<int>();
 		
 		Vector3 up = Vector3.forward;
-		// Mathf.Sin and Mathf.Cos take radians, so halfAngle 15 is treated as radians here.
-		Vector3 left = new Vector3(Mathf.Sin(halfAngle ), Mathf.Cos(halfAngle ), 0);
-		Vector3 right = new Vector3(-Mathf.Sin(halfAngle ), Mathf.Cos(halfAngle ), 0);
+		Vector3 left = new Vector3(Mathf.Sin(halfAngle * Mathf.Deg2Rad), Mathf.Cos(halfAngle * Mathf.Deg2Rad), 0);
+		Vector3 right = new Vector3(-Mathf.Sin(halfAngle * Mathf.Deg2Rad), Mathf.Cos(halfAngle * Mathf.Deg2Rad), 0);
 		
 		//Orig
 		verts.Add(Vector3.zero);    //Vertex 0

@@ -88,6 +88,13 @@ public class GameManager : MonoBehaviour
 		SwitchGameState(_startFromState, true);
 	}
 
+	void OnLevelWasLoaded(int level)
+	{
+		// The loaded level's checkpoints register in their Start; the invoke runs after every Start.
+		allCheckpoints.Clear();
+		Invoke("LoadLastChekpoint", 0);
+	}
+
 	void LoadLastChekpoint()
 	{
 		if(_lastCheckpointId >= 0)
