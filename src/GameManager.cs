@@ -88,11 +88,23 @@ public class GameManager : MonoBehaviour
 		SwitchGameState(_startFromState, true);
 	}
 
+	private bool _loadCheckpointOnNextFixedUpdate = false;
+
 	void OnLevelWasLoaded(int level)
 	{
-		// The loaded level's checkpoints register in their Start; the invoke runs after every Start.
 		allCheckpoints.Clear();
-		Invoke("LoadLastChekpoint", 0);
+		_loadCheckpointOnNextFixedUpdate = true;
+	}
+
+	// Runs after the loaded level's checkpoints have registered in their Start, and before the
+	// first physics step can report the checkpoint at the player's start.
+	void FixedUpdate()
+	{
+		if(_loadCheckpointOnNextFixedUpdate)
+		{
+			_loadCheckpointOnNextFixedUpdate = false;
+			LoadLastChekpoint();
+		}
 	}
 
 	void LoadLastChekpoint()

@@ -29,7 +29,7 @@ namespace UnityEngine
 
 		internal override string Describe()
 		{
-			return enabled ? "sprite " + (sprite == null ? "none" : sprite.name) + " alpha " + Show.F(color.a) : null;
+			return enabled ? "sprite " + (sprite == null ? "none" : sprite.name) + " " + color : null;
 		}
 	}
 
