@@ -55,6 +55,7 @@ namespace UnityEngine
 					}
 				}
 			}
+			copy.name += "(Clone)";
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
 			Engine.Wake(copy);
