@@ -100,3 +100,55 @@ public class PlayerTests
 		Assert.True(Player.IsVisible);
 	}
 }
+
+public class DeathTests
+{
+	static PlayerController Player { get { return PlayerController.Instance; } }
+
+	[Fact]
+	public void A_turret_bullet_kills_and_Space_restarts_at_the_last_checkpoint_touched()
+	{
+		Game.Start();
+		Game.Play();
+		Game.WalkTo(0, 16);
+		Game.Keys("80");
+		Assert.Contains("Sound: Hit", Game.Text);
+		Assert.Null(Game.Find("DeathMessage"));
+		Game.Keys("50");
+		Assert.NotNull(Game.Find("DeathMessage"));
+
+		Game.Keys("2 Space", "2");
+		Assert.Equal(new Vector3(0, 0, 12), Player.PlayerPosition);
+		Assert.Null(Game.Find("DeathMessage"));
+		Assert.False(GameManager.Instance.Paused);
+	}
+
+	[Fact]
+	public void Dying_before_another_checkpoint_restarts_at_the_start()
+	{
+		Game.Start();
+		Game.Play();
+		Game.WalkTo(3, 5);
+		Player.KillPlayer();
+		Game.Keys("60", "2 Space", "2");
+		Assert.Equal(Vector3.zero, Player.PlayerPosition);
+	}
+
+	[Fact]
+	public void GODMODE_ignores_hits_and_a_bullet_that_meets_a_wall_is_gone()
+	{
+		Game.Start();
+		Game.Play();
+		Player.GODMODE = true;
+		Game.WalkTo(0, 16);
+		Game.Keys("60");
+		Assert.Contains("Sound: ShotTurret", Game.Text);
+		Assert.DoesNotContain("Sound: Hit", Game.Text);
+		Assert.NotNull(Game.Find("Bullet(Clone)"));
+
+		Game.WalkTo(0, 22, "C");
+		Game.Keys("250 C");
+		Assert.Null(Game.Find("Bullet(Clone)"));
+		Assert.Null(Game.Find("DeathMessage"));
+	}
+}
