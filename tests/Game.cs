@@ -23,6 +23,8 @@ static class Game
 	{
 		foreach (string line in lines)
 			Program.Step(line);
+		// A script that throws is logged and skipped, as in Unity; none should.
+		Assert.DoesNotContain("Exception", Text);
 	}
 
 	/// <summary>Credits, title, description, then the game.</summary>
