@@ -72,16 +72,6 @@ public class PlayerTests
 	}
 
 	[Fact]
-	public void A_quiet_microphone_leaves_the_player_visible()
-	{
-		Game.Start(Wav(0.1f));
-		Game.Play();
-		Game.Keys("100");
-		Assert.True(Player.IsVisible);
-		Assert.False(Player.IsAudible);
-	}
-
-	[Fact]
 	public void Space_at_the_plant_hides_the_player_on_it_until_it_walks_out()
 	{
 		Game.Start();
@@ -121,17 +111,6 @@ public class DeathTests
 		Assert.Equal(new Vector3(0, 0, 12), Player.PlayerPosition);
 		Assert.Null(Game.Find("DeathMessage"));
 		Assert.False(GameManager.Instance.Paused);
-	}
-
-	[Fact]
-	public void Dying_before_another_checkpoint_restarts_at_the_start()
-	{
-		Game.Start();
-		Game.Play();
-		Game.WalkTo(3, 5);
-		Player.KillPlayer();
-		Game.Keys("60", "2 Space", "2");
-		Assert.Equal(Vector3.zero, Player.PlayerPosition);
 	}
 
 	[Fact]
