@@ -92,8 +92,10 @@ namespace UnityEngine
 		/// <summary>Moves the rigidbodies, then sends trigger and collision messages for the boxes that touch.</summary>
 		internal static void Step()
 		{
-			foreach (Rigidbody body in Engine.Live<Rigidbody>())
+			List<Rigidbody> bodies = Engine.Live<Rigidbody>();
+			foreach (Rigidbody body in bodies)
 				body.transform.position += body.velocity * Time.fixedDeltaTime;
+			HashSet<GameObject> moving = new HashSet<GameObject>(bodies.Select(body => body.gameObject));
 			List<Collider> all = Colliders();
 			HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>>();
 			for (int i = 0; i < all.Count; i++)
@@ -102,7 +104,7 @@ namespace UnityEngine
 				{
 					Collider a = all[i], b = all[j];
 					if (a.gameObject != b.gameObject && !ignored[a.gameObject.layer, b.gameObject.layer]
-						&& (a.GetComponent<Rigidbody>() != null || b.GetComponent<Rigidbody>() != null) && Touch(a, b))
+						&& (moving.Contains(a.gameObject) || moving.Contains(b.gameObject)) && Touch(a, b))
 						now.Add(Tuple.Create(a, b));
 				}
 			}
