@@ -69,6 +69,7 @@ public class EnemyController : MonoBehaviour
 		pathPoints = Path.GetComponentsInChildren<Transform>().ToList();
 		pathPoints.RemoveAt(0);
 		target = pathPoints[0].position;
+		target.y = transform.position.y;
 		agent.SetDestination(target);
 		player = GameObject.Find("Player");
 		playerController = player.GetComponent<PlayerController>();
@@ -225,13 +226,15 @@ public class EnemyController : MonoBehaviour
 			DelayedInvokeMarshal.Instance.Enqueue(() => { QuestionMark.SetActive(false); }, 1);
 
 			// A ringing alarm draws heard enemies to within 0.5 of it; otherwise they go to within
-			// 2 of the player.
+			// 2 of the player. Where they heard it is where they search once contact ends.
 			if (FireAlarm.IsRinging)
 			{
+				lastKnowPlayerPosition = FireAlarm.Instance.transform.position;
 				agent.SetDestination(FireAlarm.Instance.transform.position + shootingTarget * 0.5f);
 			}
 			else
 			{
+				lastKnowPlayerPosition = player.transform.position;
 				agent.SetDestination(player.transform.position + shootingTarget * 2);
 			}
 		}
@@ -369,11 +372,13 @@ public class EnemyController : MonoBehaviour
 		}
 		else
 		{
-			if (Vector3.Angle(new Vector3(0, 0, 1), agent.velocity) * Mathf.Sign(Vector3.Cross(new Vector3(0, 0, 1), agent.velocity).y) > 0)
+			// A stop or a heading straight along +Z keeps the last facing.
+			float facing = Vector3.Angle(new Vector3(0, 0, 1), agent.velocity) * Mathf.Sign(Vector3.Cross(new Vector3(0, 0, 1), agent.velocity).y);
+			if (facing > 0)
 			{
 				EnemyAnimator.transform.localScale = new Vector3(1, 1, 1);
 			}
-			else
+			else if (facing < 0)
 			{
 				EnemyAnimator.transform.localScale = new Vector3(-1, 1, 1);
 			}

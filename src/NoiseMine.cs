@@ -80,7 +80,7 @@ public class NoiseMine : MonoBehaviour
 				{
 				}
 				
-				if(rayCastHit.transform.gameObject.layer != LayerMask.NameToLayer("Player"))
+				if(rayCastHit.transform != null && rayCastHit.transform.gameObject.layer != LayerMask.NameToLayer("Player"))
 				{
 				}
 

@@ -30,7 +30,7 @@ public class PlayerController : MonoBehaviour {
 
     private Transform _cameraTransform;
     private bool _cameraIsRunning;
-    private float _cameraMinSpeed;
+    private float _cameraMinSpeed = 1f;
 
     public Animator PlayerAnimator;
     private Vector3 playerDeltaPosition;
@@ -197,8 +197,8 @@ public class PlayerController : MonoBehaviour {
             Vector3 direction = goodCameraPosition - currentCameraPosition;
             direction.Normalize();
 
-            // Mathf.Lerp clamps k to 0..1. _cameraMinSpeed stays 0, so a distance of 2 gives k 0.5
-            // and speed 5.
+            // Mathf.Lerp clamps k to 0..1. A distance of 2 gives k 0.5 and speed 5.5; inside 1 the
+            // camera still moves at _cameraMinSpeed, so it gets within the stop distance.
             float k = (distance - _cameraSpeedMinDistance) / (_cameraSpeedMaxDistance - _cameraSpeedMinDistance);
 
             float currentSpeed = Mathf.Lerp(_cameraMinSpeed, _cameraMaxSpeed, k);
@@ -298,11 +298,12 @@ public class PlayerController : MonoBehaviour {
     {
         PlayerAnimator.SetFloat("Speed", playerDeltaPosition.magnitude * _playerMaxSpeed);
         // The cross product's y equals the input's x. Positive x keeps scale 1 and negative x
-        // mirrors the sprite.
-        if (Vector3.Angle(new Vector3(0, 0, 1), playerDeltaPosition.normalized) *
-            Mathf.Sign(Vector3.Cross(new Vector3(0, 0, 1), playerDeltaPosition.normalized).y) > 0)
+        // mirrors the sprite; no input or input straight along +z keeps the last facing.
+        float facing = Vector3.Angle(new Vector3(0, 0, 1), playerDeltaPosition.normalized) *
+            Mathf.Sign(Vector3.Cross(new Vector3(0, 0, 1), playerDeltaPosition.normalized).y);
+        if (facing > 0)
             PlayerAnimator.transform.localScale = new Vector3(1, 1, 1);
-        else
+        else if (facing < 0)
             PlayerAnimator.transform.localScale = new Vector3(-1, 1, 1);
         // 0 when moving along +z, up to 180 along -z. Left or right comes only from the mirroring
         // above.

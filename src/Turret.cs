@@ -17,6 +17,7 @@ public class Turret : Reciver {
     private PlayerController playerController;
     private bool alerted = false;
     private float timeToShoot = 0;
+    private bool shooting = false;
 
     // Use this for initialization
     public void Start () {
@@ -63,9 +64,11 @@ public class Turret : Reciver {
         bullet.GetComponent<Rigidbody>().velocity = (target - transform.position).normalized * BulletSpeed;
         AudioManager.Instance.PlayClip(AudioManager.Instance.ShotTurret);
         TurretAnimator.SetFloat("State", 2);
-        // Sets State back to 1 after 0.1 s.
+        shooting = true;
+        // Sets State back to 1 after 0.1 s; until then UpdateAnimator keeps the shooting pose.
         DelayedInvokeMarshal.Instance.Enqueue(() =>
         {
+            shooting = false;
             TurretAnimator.SetFloat("State", 1);
         }, 0.1f);
     }
@@ -80,6 +83,8 @@ public class Turret : Reciver {
             TurretAnimator.transform.localScale = new Vector3(-1, 1, 1);
         TurretAnimator.SetFloat("Direction", Vector3.Angle(new Vector3(0, 0, 1), Camera.forward) * -1);
 
+        if (shooting)
+            return;
         if (alerted)
             TurretAnimator.SetFloat("State", 1);
         else

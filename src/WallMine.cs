@@ -155,9 +155,10 @@ public class WallMine : MonoBehaviour {
         Ray ray = new Ray(origin, direction);
 
         // RaycastAll returns hits in no set order, so the nearest is found by hand below.
-        RaycastHit[] t = Physics.RaycastAll(ray, 50, HittableLayers);
+        RaycastHit[] t = Physics.RaycastAll(ray, _maxDistance, HittableLayers);
 
-        Vector3 finalHitPosition = Vector3.zero;
+        // With no hit the beam runs its full length.
+        Vector3 finalHitPosition = origin + direction * _maxDistance;
 
         float currentDistance = float.MaxValue;
 

@@ -11,12 +11,13 @@ static class Game
 {
 	public static StringWriter Output;
 
-	public static void Start(string micWav = null)
+	/// <summary>A new run; change, if given, alters the level as it is built.</summary>
+	public static void Start(string micWav = null, Action change = null)
 	{
 		Environment.SetEnvironmentVariable("MIC_WAV", micWav);
 		Output = new StringWriter();
 		Console.SetOut(Output);
-		Engine.Start(Level.Build);
+		Engine.Start(() => { Level.Build(); if (change != null) change(); });
 	}
 
 	public static void Keys(params string[] lines)

@@ -12,7 +12,8 @@ public class GuardTests
 	[Fact]
 	public void A_guard_that_sees_the_player_stops_marks_it_and_shoots_then_searches_and_walks_its_path_again()
 	{
-		Game.Start();
+		// The first waypoint's height does not count: the guard walks its path on its own height.
+		Game.Start(null, () => Game.Find("Guard1Path").GetComponentsInChildren<Transform>()[1].localPosition = new Vector3(0, 1, 0));
 		Game.Play();
 		Player.GODMODE = true;
 		EnemyController guard = Game.Find("Guard1").GetComponent<EnemyController>();
@@ -20,6 +21,9 @@ public class GuardTests
 		Vector3 from = guard.transform.position;
 		Game.Keys("10");
 		Assert.Equal(0.7f, Vector3.Distance(from, guard.transform.position), 2);
+		Assert.Equal(0, guard.transform.position.y);
+		// Guard2 stands, so it keeps its facing.
+		Assert.Equal(1, Game.Find("Guard2Sprite").transform.localScale.x);
 
 		Player.PlayerPosition = guard.transform.position + agent.velocity.normalized * 2;
 		Game.Keys("1");
@@ -89,5 +93,8 @@ public class GuardTests
 		Assert.Equal("Idle", alarm.sprite.name);
 		Assert.False(Game.Find("SoundParticles").GetComponent<ParticleSystem>().enableEmission);
 		Assert.DoesNotContain(Game.Find("Audio").GetComponentsInChildren<AudioSource>(), a => a.clip.name == "FireAlarm");
+		// They search where they heard it.
+		Game.Keys("40");
+		Assert.True(Vector3.Distance(Game.At("Guard1"), Game.At("FireAlarm")) < 1);
 	}
 }

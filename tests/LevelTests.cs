@@ -96,6 +96,13 @@ public class LevelTests
 		Game.Keys("10");
 		Assert.Null(Game.Find("NoiseMine"));
 		Assert.NotNull(Game.Find("DeathMessage"));
+
+		// A player whose box holds the mine turns invisible there: the mine's ray meets nothing.
+		Game.Start();
+		Game.Play();
+		Player.PlayerPosition = new Vector3(-4, 0, 15.3f);
+		Game.Keys("5", "C");
+		Assert.Equal("_mineSpriteAlerted", Game.Find("NoiseMine").GetComponentsInChildren<SpriteRenderer>()[0].sprite.name);
 	}
 
 	[Fact]

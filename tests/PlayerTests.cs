@@ -20,6 +20,9 @@ public class PlayerTests
 
 		Game.Keys("30", "50 RightArrow");
 		Assert.Equal(new Vector3(5, 0, 0), Player.PlayerPosition);
+		// Standing still keeps the sprite facing the way it last moved.
+		Game.Keys("1");
+		Assert.Equal(1, Player.PlayerAnimator.transform.localScale.x);
 		Game.Keys("50 UpArrow A");
 		Assert.True(Vector3.Distance(new Vector3(5 - 3.54f, 0, 3.54f), Player.PlayerPosition) < 0.01f);
 		Game.Keys("150");
