@@ -21,9 +21,9 @@ public class ConeRenderrer : MonoBehaviour
 	void Awake() 
 	{
 		// add mesh filter
-		_meshFilter = this.gameObject.AddComponent<MeshFilter>() as MeshFilter;
+		_meshFilter = this.gameObject.AddComponent<MeshFilter>();
 		// add mesh renderrer
-		_meshRenderrer = this.gameObject.AddComponent<MeshRenderer>() as MeshRenderer;
+		_meshRenderrer = this.gameObject.AddComponent<MeshRenderer>();
 		
 		// we have to do construct the mesh cause it's layed on the XY-plane
 		_meshFilter.mesh = ConstructMesh(_coneAngle);

@@ -175,7 +175,7 @@ public class Gate : Reciver
 				{
 					// Example: with a 0.5 transition, a timer of 0.25 places the wings halfway
 					// between open and closed.
-					float progress = (float)_gateTransitionTimer / _gateTransitionTime;
+					float progress = _gateTransitionTimer / _gateTransitionTime;
 
 					_firstWingTransform.localPosition = Vector3.Lerp(_firstWingOpen, _firstWingClosed, progress);
 					_secondWingTransform.localPosition = Vector3.Lerp(_secondWingOpen, _secondWingClosed, progress);
@@ -199,7 +199,7 @@ public class Gate : Reciver
 				_gateTransitionTimer -= Time.deltaTime;
 				if(_gateTransitionTimer > 0)
 				{
-					float progress = (float)_gateTransitionTimer / _gateTransitionTime;
+					float progress = _gateTransitionTimer / _gateTransitionTime;
 					//idk why inverding the open close things, but it breeks the transition
 
 					_firstWingTransform.localPosition = Vector3.Lerp(_firstWingOpen, _firstWingClosed, progress);

@@ -128,7 +128,7 @@ public class NoiseMine : MonoBehaviour
 		PlayerController player = PlayerController.Instance;
 
 		Vector3 playerPosition = player.PlayerPosition;
-		Vector3 mineposition = base.transform.position;
+		Vector3 mineposition = transform.position;
 		float playerDistanceFromMine = Vector3.Distance(playerPosition, mineposition);
 
 		// player
@@ -169,7 +169,7 @@ public class NoiseMine : MonoBehaviour
 
 	private void DisposeSelf()
 	{
-		Destroy(base.gameObject);
+		Destroy(gameObject);
 	}
 
 	void ProcesExplosion()
