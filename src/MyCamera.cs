@@ -94,14 +94,14 @@ public class MyCamera : Notifier {
         Vector3 CameraToPlayerDelta = (playerPlayerController.PlayerPosition - _rotateTransform.position);
         Vector3 CameraToPlayerDirection = CameraToPlayerDelta;
 
-        CameraToPlayerDelta.y = 0;
-        CameraToPlayerDelta.Normalize();
+        CameraToPlayerDirection.y = 0;
+        CameraToPlayerDirection.Normalize();
 
-        float distance = CameraToPlayerDirection.magnitude;
+        float distance = CameraToPlayerDelta.magnitude;
         // Half the cone angle: with 90 degrees, the player is seen up to 45 degrees either side of
         // forward.
         float k = _cameraAngle / 2f;
-        float angle = Vector3.Angle(Forward, CameraToPlayerDelta);
+        float angle = Vector3.Angle(Forward, CameraToPlayerDirection);
 
         // An invisible player is never seen, whatever the angle or distance.
         _playerSeenThisFrame = (angle < k && distance < _cameraRange && playerPlayerController.IsVisible);

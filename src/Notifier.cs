@@ -23,11 +23,11 @@ public abstract class Notifier : MonoBehaviour {
         // Own visuals change before any receiver is called.
         SetVisualsToPlayerInSight();
 
-        foreach (var t in NotifyList)
+        foreach (var receiver in NotifyList)
         {
             // Empty slots in the list are skipped.
-            if(t != null)
-                t.NotifyOnPlayerSeen(playerController);
+            if(receiver != null)
+                receiver.NotifyOnPlayerSeen(playerController);
         }
     }
 
@@ -38,10 +38,10 @@ public abstract class Notifier : MonoBehaviour {
     {
         SetVisualsToPlayerOutOfSight();
 
-        foreach(var t in NotifyList)
+        foreach(var receiver in NotifyList)
         {
-            if (t != null)
-                t.NotifyOnPlayerLost(playerController);
+            if (receiver != null)
+                receiver.NotifyOnPlayerLost(playerController);
         }
     }
 

@@ -66,9 +66,9 @@ public class TransformImage : MonoBehaviour {
 
             float currentT = _verticalTimer / _verticalTime;
             // Scaled by screen size. A curve value of 1 with 0.1 on a 1080-high screen gives 108.
-            float rotationK = _vertical.Evaluate(currentT) * (_deltaVertical * Screen.height);
+            float offset = _vertical.Evaluate(currentT) * (_deltaVertical * Screen.height);
 
-            pos.y = _originPosition.y + rotationK;
+            pos.y = _originPosition.y + offset;
         }
 
         if (enableHorizontal)
@@ -80,9 +80,9 @@ public class TransformImage : MonoBehaviour {
             }
 
             float currentT = _horizontalTimer / _horizontalTime;
-            float rotationK = _horizontal.Evaluate(currentT) * (_deltaHorizontal * Screen.width);
+            float offset = _horizontal.Evaluate(currentT) * (_deltaHorizontal * Screen.width);
 
-            pos.x = _originPosition.x + rotationK;
+            pos.x = _originPosition.x + offset;
         }
 
         _transform.localPosition = pos;

@@ -155,7 +155,7 @@ public class WallMine : MonoBehaviour {
         Ray ray = new Ray(origin, direction);
 
         // RaycastAll returns hits in no set order, so the nearest is found by hand below.
-        RaycastHit[] t = Physics.RaycastAll(ray, _maxDistance, HittableLayers);
+        RaycastHit[] hits = Physics.RaycastAll(ray, _maxDistance, HittableLayers);
 
         // With no hit the beam runs its full length.
         Vector3 finalHitPosition = origin + direction * _maxDistance;
@@ -166,7 +166,7 @@ public class WallMine : MonoBehaviour {
 
         RaycastHit currentHit = new RaycastHit();
 
-        foreach(RaycastHit hit in t)
+        foreach(RaycastHit hit in hits)
         {
             currentDistance = Vector3.Distance(origin, hit.point);
 
