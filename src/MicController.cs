@@ -29,7 +29,7 @@ public class MicController : MonoBehaviour
 
 	private int dec = 128;
 
-	float[] _previousVolumeValues = new float[3];
+	float[] _previousVolumeValues = new float[getAvarageFromLastAmount];
 	
 	public static float VolumeValue
 	{
