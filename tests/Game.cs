@@ -59,4 +59,7 @@ static class Game
 	}
 
 	public static string Text { get { return Output.ToString(); } }
+
+	/// <summary>How many times the text has been printed so far.</summary>
+	public static int Count(string text) { return Text.Split(text).Length - 1; }
 }

@@ -7,8 +7,6 @@ public class GuardTests
 {
 	static PlayerController Player { get { return PlayerController.Instance; } }
 
-	static int Count(string text) { return Game.Text.Split(text).Length - 1; }
-
 	[Fact]
 	public void A_guard_that_sees_the_player_stops_marks_it_and_shoots_then_searches_and_walks_its_path_again()
 	{
@@ -32,7 +30,7 @@ public class GuardTests
 		Assert.Contains("Sound: EnemySighted", Game.Text);
 		Game.Keys("50");
 		Assert.Null(Game.Find("ExclamationMark"));
-		Assert.True(Count("Sound: Shot") >= 2);
+		Assert.True(Game.Count("Sound: Shot") >= 2);
 		Assert.True(agent.velocity == Vector3.zero);
 		Bullet bullet = Game.Find("Bullet(Clone)").GetComponent<Bullet>();
 		Assert.True(Vector3.Angle(bullet._velocity, Player.PlayerPosition - guard.transform.position) < 45);
@@ -60,7 +58,7 @@ public class GuardTests
 		Assert.True(Vector3.Distance(guard.transform.position, Player.PlayerPosition) < 5);
 		Game.Keys("100 C");
 		Assert.Null(Game.Find("QuestionMark"));
-		Assert.True(Count("Sound: Shot") >= 2);
+		Assert.True(Game.Count("Sound: Shot") >= 2);
 	}
 
 	[Fact]
@@ -73,7 +71,7 @@ public class GuardTests
 		Assert.Equal("FireAlarm", Game.Find("Prompt").transform.parent.gameObject.name);
 		Game.Keys("Space");
 		Player.PlayerPosition = Vector3.zero;
-		int shots = Count("Sound: Shot");
+		int shots = Game.Count("Sound: Shot");
 		SpriteRenderer alarm = Game.Find("AlarmSprite").GetComponent<SpriteRenderer>();
 		Game.Keys("1");
 		Assert.True(FireAlarm.IsRinging);
@@ -86,7 +84,7 @@ public class GuardTests
 		Game.Keys("135");
 		foreach (string name in new[] { "Guard1", "Guard2" })
 			Assert.True(Vector3.Distance(Game.At(name), Game.At("FireAlarm")) < 0.51f);
-		Assert.Equal(shots, Count("Sound: Shot"));
+		Assert.Equal(shots, Game.Count("Sound: Shot"));
 
 		Game.Keys("15");
 		Assert.False(FireAlarm.IsRinging);

@@ -56,18 +56,18 @@ public class LevelTests
 		Assert.Equal(Color.red, Game.Find("Cone").GetComponent<SpriteRenderer>().color);
 		Assert.Equal("_cameraSpriteSideAlert", Game.Find("CameraSprite").GetComponent<SpriteRenderer>().sprite.name);
 		Assert.Contains("Sound: CameraSpotted", Game.Text);
-		Assert.Equal(-0.35f, Game.Find("CameraGate").GetComponentsInChildren<SpriteRenderer>()[0].transform.localPosition.x);
-		int shots = Game.Text.Split("ShotTurret").Length;
+		Assert.Equal(-0.35f, Wing("CameraGate"));
+		int shots = Game.Count("ShotTurret");
 		Game.Keys("50");
-		Assert.Equal(shots + 2, Game.Text.Split("ShotTurret").Length);
+		Assert.Equal(shots + 2, Game.Count("ShotTurret"));
 
 		Game.Keys("50 C");
 		Assert.Equal(Color.green, Game.Find("Cone").GetComponent<SpriteRenderer>().color);
 		Assert.Equal("_cameraSpriteSide", Game.Find("CameraSprite").GetComponent<SpriteRenderer>().sprite.name);
-		Assert.Equal(0.25f, Game.Find("CameraGate").GetComponentsInChildren<SpriteRenderer>()[0].transform.localPosition.x);
-		shots = Game.Text.Split("ShotTurret").Length;
+		Assert.Equal(0.25f, Wing("CameraGate"));
+		shots = Game.Count("ShotTurret");
 		Game.Keys("50 C");
-		Assert.Equal(shots, Game.Text.Split("ShotTurret").Length);
+		Assert.Equal(shots, Game.Count("ShotTurret"));
 	}
 
 	[Fact]
